@@ -1,0 +1,144 @@
+[System.Serializable]
+public class Dice0 : UnityEngine.MonoBehaviour
+{
+    public UnityEngine.Rect rect = new UnityEngine.Rect(0, 0, 80, 80);
+    public int offsetX = 0;
+    public int offsetY = 80;
+    public bool isLocked;
+    public bool touchEnabled;
+    public object color;
+    private bool longPressDetected;
+    private bool newTouch;
+    private float touchTime;
+    public virtual void Start()
+    {
+        isLocked = false;
+        // The original colour is kept so unlocking can restore it after the red highlight.
+        color = ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color;
+    }
+    public virtual void OnGUI()
+    {
+        if ((object)((UnityEngine.Component)this).rigidbody != null)
+        {
+            UnityEngine.Vector3 screenPos = UnityEngine.Camera.main.WorldToScreenPoint(((UnityEngine.Component)this).transform.position);
+            rect.x = screenPos.x - 25;
+            // GUI rows count down from the top while screen points count up from the bottom, so y
+            // is flipped; the extra 150 lifts the label above the die.
+            rect.y = UnityEngine.Screen.height - (screenPos.y + 150);
+            if (longPressDetected && ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled)
+            {
+                UnityEngine.GUIStyle style = new UnityEngine.GUIStyle();
+                style.fontSize = 65;
+                style.fontStyle = UnityEngine.FontStyle.Bold;
+                style.normal.textColor = UnityEngine.Color.black;
+                UnityEngine.GUI.Label(rect, string.Empty + DiceFace(), style);
+            }
+        }
+    }
+    /// <summary>
+    /// Picks the face whose local axis lies closest to world up: ±right gives 2/5, ±up 1/6,
+    /// ±forward 3/4, so opposite faces sum to 7. Example: dots (0.1, -0.95, 0.3) pick up, negative,
+    /// so 6.
+    /// </summary>
+    public virtual int DiceFace()
+    {
+        UnityEngine.Vector3 unsigned_globalUp = UnityEngine.Vector3.up;
+        float dotX = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.right, unsigned_globalUp);
+        float dotY = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.up, unsigned_globalUp);
+        float dotZ = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.forward, unsigned_globalUp);
+        float absDotX = UnityEngine.Mathf.Abs(dotX);
+        float absDotY = UnityEngine.Mathf.Abs(dotY);
+        float absDotZ = UnityEngine.Mathf.Abs(dotZ);
+        int result;
+        // On ties the later axis wins and Z beats both, so a die balanced on an edge still gets a
+        // face.
+        if (absDotX <= absDotY)
+        {
+            result = absDotY <= absDotZ ? dotZ > 0 ? 3 : 4 : dotY > 0 ? 1 : 6;
+        }
+        else
+        {
+            result = absDotX <= absDotZ ? dotZ > 0 ? 3 : 4 : dotX > 0 ? 2 : 5;
+        }
+        return result;
+    }
+    public virtual bool IsTouched(UnityEngine.Vector2 position)
+    {
+        UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay((UnityEngine.Vector3)position);
+        UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
+        // False when there is no collider; hits beyond 100 units are ignored.
+        return ((bool)((UnityEngine.Object)((UnityEngine.Component)this).collider) && ((UnityEngine.Component)this).collider.Raycast(ray, out hit, 100.0f) ? 1 : 0) != 0;
+    }
+    public virtual bool IsLocked()
+    {
+        return isLocked;
+    }
+    public virtual void Update()
+    {
+        // Only single-finger taps count, and only in the frame they begin, so a held finger
+        // toggles once.
+        if (UnityEngine.Input.touchCount == 1)
+        {
+            UnityEngine.Touch touch = UnityEngine.Input.GetTouch(0);
+            if (touch.phase == UnityEngine.TouchPhase.Began)
+            {
+                if (IsTouched(touch.position))
+                {
+                    Touched();
+                }
+            }
+        }
+    }
+    public virtual void Hide()
+    {
+        ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled = false;
+    }
+    public virtual void Show()
+    {
+        ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled = true;
+    }
+    public virtual void DisableTouch()
+    {
+        touchEnabled = false;
+    }
+    public virtual void EnableTouch()
+    {
+        touchEnabled = true;
+    }
+    public virtual void Touched()
+    {
+        if (touchEnabled)
+        {
+            if (Game.lockAllowed)
+            {
+                if (!isLocked)
+                {
+                    ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color = UnityEngine.Color.red;
+                    ((UnityEngine.Component)this).rigidbody.freezeRotation = true;
+                    ((UnityEngine.Component)this).rigidbody.WakeUp();
+                    // Keep these Game calls paired with the isLocked flip so each lock is undone
+                    // exactly once.
+                    Game.DecreaseDiceType0();
+                    isLocked = true;
+                }
+                else
+                {
+                    ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color = (UnityEngine.Color)color;
+                    ((UnityEngine.Component)this).rigidbody.freezeRotation = false;
+                    ((UnityEngine.Component)this).rigidbody.WakeUp();
+                    Game.IncreaseDiceType0();
+                    isLocked = false;
+                }
+            }
+            // Reported on every enabled tap, even when locking is not allowed.
+            Game.ShowDiceFace(DiceFace());
+        }
+    }
+    public virtual void Main()
+    {
+    }
+    public Dice0()
+    {
+        offsetY = 80;
+    }
+}

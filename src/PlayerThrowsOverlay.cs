@@ -1,0 +1,33 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class PlayerThrowsOverlay : MonoBehaviour
+{
+	public virtual void OnGUI()
+	{
+		GUIStyle gUIStyle = new GUIStyle();
+		if (!Game.classicMode)
+		{
+			// Sizes are in dp, scaled to pixels.
+			gUIStyle.fontSize = (int)Game.PixelFromDp(20);
+			gUIStyle.normal.textColor = Color.white;
+			string text = Game.GetPlayerName();
+			// Before the first throw only the name shows.
+			if (Game.numberOfThrows > 0)
+			{
+				// "%s" in throwsCountText becomes the throw count, so 3 throws append ": " plus
+				// that text with 3.
+				text += RuntimeServices.op_Addition(": ", Game.throwsCountText.Replace("%s", RuntimeServices.op_Addition(string.Empty, Game.numberOfThrows)));
+			}
+			GUI.Label(new Rect(Game.PixelFromDp(5f), Game.PixelFromDp(5f), Game.PixelFromDp(50f), Game.PixelFromDp(50f)), text, gUIStyle);
+		}
+		else if (Game.classicMode && Game.numberOfThrows > 0)
+		{
+			gUIStyle.fontSize = (int)Game.PixelFromDp(20);
+			gUIStyle.normal.textColor = Color.white;
+			GUI.Label(new Rect(Game.PixelFromDp(5f), Game.PixelFromDp(5f), Game.PixelFromDp(50f), Game.PixelFromDp(50f)), Game.throwsCountText.Replace("%s", RuntimeServices.op_Addition(string.Empty, Game.numberOfThrows)), gUIStyle);
+		}
+	}
+}
