@@ -11,8 +11,8 @@ using UnityEngine;
 
 public class Example
 {
-	public const string usage = "commands: tap cup | tap N (die 1-5) | click N (button) | shake | wait S (seconds)";
-	public const float step = 1.0f / 60.0f;
+	private const string usage = "commands: tap cup | tap N (die 1-5) | click N (button) | shake | wait S (seconds)";
+	private const float step = 1.0f / 60.0f;
 	public Becher cup;
 	public Dice0[] dices = new Dice0[5];
 	private List<string> played = new List<string>();
