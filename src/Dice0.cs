@@ -6,7 +6,7 @@ public class Dice0 : UnityEngine.MonoBehaviour
     public int offsetY = 80;
     public bool isLocked;
     public bool touchEnabled;
-    public object color;
+    public UnityEngine.Color color;
     private bool longPressDetected;
     private bool newTouch;
     private float touchTime;
@@ -14,18 +14,18 @@ public class Dice0 : UnityEngine.MonoBehaviour
     {
         isLocked = false;
         // The original colour is kept so unlocking can restore it after the red highlight.
-        color = ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color;
+        color = transform.Find("Wuerfel").renderer.material.color;
     }
     public virtual void OnGUI()
     {
-        if ((object)((UnityEngine.Component)this).rigidbody != null)
+        if ((object)rigidbody != null)
         {
-            UnityEngine.Vector3 screenPos = UnityEngine.Camera.main.WorldToScreenPoint(((UnityEngine.Component)this).transform.position);
+            UnityEngine.Vector3 screenPos = UnityEngine.Camera.main.WorldToScreenPoint(transform.position);
             rect.x = screenPos.x - 25;
             // GUI rows count down from the top while screen points count up from the bottom, so y
             // is flipped; the extra 150 lifts the label above the die.
             rect.y = UnityEngine.Screen.height - (screenPos.y + 150);
-            if (longPressDetected && ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled)
+            if (longPressDetected && transform.Find("Wuerfel").renderer.enabled)
             {
                 UnityEngine.GUIStyle style = new UnityEngine.GUIStyle();
                 style.fontSize = 65;
@@ -42,10 +42,10 @@ public class Dice0 : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual int DiceFace()
     {
-        UnityEngine.Vector3 unsigned_globalUp = UnityEngine.Vector3.up;
-        float dotX = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.right, unsigned_globalUp);
-        float dotY = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.up, unsigned_globalUp);
-        float dotZ = UnityEngine.Vector3.Dot(((UnityEngine.Component)this).transform.forward, unsigned_globalUp);
+        UnityEngine.Vector3 globalUp = UnityEngine.Vector3.up;
+        float dotX = UnityEngine.Vector3.Dot(transform.right, globalUp);
+        float dotY = UnityEngine.Vector3.Dot(transform.up, globalUp);
+        float dotZ = UnityEngine.Vector3.Dot(transform.forward, globalUp);
         float absDotX = UnityEngine.Mathf.Abs(dotX);
         float absDotY = UnityEngine.Mathf.Abs(dotY);
         float absDotZ = UnityEngine.Mathf.Abs(dotZ);
@@ -64,10 +64,10 @@ public class Dice0 : UnityEngine.MonoBehaviour
     }
     public virtual bool IsTouched(UnityEngine.Vector2 position)
     {
-        UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay((UnityEngine.Vector3)position);
+        UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay(position);
         UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
         // False when there is no collider; hits beyond 100 units are ignored.
-        return ((bool)((UnityEngine.Object)((UnityEngine.Component)this).collider) && ((UnityEngine.Component)this).collider.Raycast(ray, out hit, 100.0f) ? 1 : 0) != 0;
+        return collider && collider.Raycast(ray, out hit, 100.0f);
     }
     public virtual bool IsLocked()
     {
@@ -91,11 +91,11 @@ public class Dice0 : UnityEngine.MonoBehaviour
     }
     public virtual void Hide()
     {
-        ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled = false;
+        transform.Find("Wuerfel").renderer.enabled = false;
     }
     public virtual void Show()
     {
-        ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.enabled = true;
+        transform.Find("Wuerfel").renderer.enabled = true;
     }
     public virtual void DisableTouch()
     {
@@ -113,9 +113,9 @@ public class Dice0 : UnityEngine.MonoBehaviour
             {
                 if (!isLocked)
                 {
-                    ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color = UnityEngine.Color.red;
-                    ((UnityEngine.Component)this).rigidbody.freezeRotation = true;
-                    ((UnityEngine.Component)this).rigidbody.WakeUp();
+                    transform.Find("Wuerfel").renderer.material.color = UnityEngine.Color.red;
+                    rigidbody.freezeRotation = true;
+                    rigidbody.WakeUp();
                     // Keep these Game calls paired with the isLocked flip so each lock is undone
                     // exactly once.
                     Game.DecreaseDiceType0();
@@ -123,9 +123,9 @@ public class Dice0 : UnityEngine.MonoBehaviour
                 }
                 else
                 {
-                    ((UnityEngine.Component)((UnityEngine.Component)this).transform.Find("Wuerfel")).renderer.material.color = (UnityEngine.Color)color;
-                    ((UnityEngine.Component)this).rigidbody.freezeRotation = false;
-                    ((UnityEngine.Component)this).rigidbody.WakeUp();
+                    transform.Find("Wuerfel").renderer.material.color = color;
+                    rigidbody.freezeRotation = false;
+                    rigidbody.WakeUp();
                     Game.IncreaseDiceType0();
                     isLocked = false;
                 }

@@ -210,7 +210,7 @@ public static class Game
 		numberOfThrows = 3;
 		foreach(Dice0 dice in GetDices())
 		{
-			dice.transform.Find("Wuerfel").renderer.material.color = (Color)dice.color;
+			dice.transform.Find("Wuerfel").renderer.material.color = dice.color;
 			dice.rigidbody.freezeRotation = false;
 			dice.isLocked = false;
 			dice.Show();
