@@ -134,11 +134,4 @@ public class Dice0 : UnityEngine.MonoBehaviour
             Game.ShowDiceFace(DiceFace());
         }
     }
-    public virtual void Main()
-    {
-    }
-    public Dice0()
-    {
-        offsetY = 80;
-    }
 }
