@@ -180,11 +180,6 @@ public class Becher : MonoBehaviour
 			// Once the game has ended, the in-game sheet is replaced by the end table below.
 			showPointsGUI = false;
 			
-			float yPos = Game.PixelFromDp(50);
-			float xPos = (Screen.width - Game.PixelFromDp(300));
-			float cubeWidth  = Game.PixelFromDp(112);
-			float textOffset = Game.PixelFromDp(26);
-			
 			// Called on every GUI pass while the end table is shown, so touch stays off until
 			// restart.
 			DisableTouch();
@@ -232,12 +227,12 @@ public class Becher : MonoBehaviour
 			}
 			
 			//up-point messes
-			float yPos2 = Game.PixelFromDp(125);
-			float xPos2 = Game.PixelFromDp(25);
-			float cubeWidth2  = Game.PixelFromDp(112);
+			float yPos = Game.PixelFromDp(125);
+			float xPos = Game.PixelFromDp(25);
+			float cubeWidth  = Game.PixelFromDp(112);
 			float heightOffset = Game.PixelFromDp(40);
 			
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(25), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(25), 
 			Screen.width/2, Game.PixelFromDp(365)), string.Empty);
 			
 			GUIStyle styleTextTable = new GUIStyle();
@@ -253,20 +248,20 @@ public class Becher : MonoBehaviour
 			int pointsTotal = Game.GetPlayerPointsDown(currentPlayerShown) + Game.GetPlayerPointsAbove(currentPlayerShown) + bonusPoints;
 			
 			//text
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(50), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(50), 
 			Screen.width, Game.PixelFromDp(25)), string.Empty);
 			
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(50), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(50), 
 			Screen.width, Game.PixelFromDp(25)), string.Empty);
 			
-			GUI.Label(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(50), 
+			GUI.Label(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(50), 
 			Screen.width, Game.PixelFromDp(25)), Game.GetPlayerName(currentPlayerShown), styleTextTable);
 			
 			//points Total
 			styleTextTable.alignment = TextAnchor.MiddleRight;
 			styleTextTable.normal.textColor = Color.red;
 			
-			GUI.Label(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(50),
+			GUI.Label(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(50),
 			Screen.width, Game.PixelFromDp(25)), Game.pointsTotalText + pointsTotal , styleTextTable);
 			
 			//reset up text style
@@ -278,89 +273,89 @@ public class Becher : MonoBehaviour
 			for(int i = 1; i < 7; i++)
 			{
 				styleTextTable.alignment = TextAnchor.MiddleLeft;
-				GUI.Label(new Rect(xPos2 , yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.GetPointName(i) , styleTextTable);
+				GUI.Label(new Rect(xPos , yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.GetPointName(i) , styleTextTable);
 				
 				styleTextTable.alignment = TextAnchor.UpperLeft;
-				ShowEndPoints(currentPlayerShown, i, (int)(xPos2+cubeWidth2), (int)yPos2, styleTextTable);
+				ShowEndPoints(currentPlayerShown, i, (int)(xPos+cubeWidth), (int)yPos, styleTextTable);
 				
-				yPos2 += heightOffset;
+				yPos += heightOffset;
 			}
 			
-			yPos2 += Game.PixelFromDp(25);
+			yPos += Game.PixelFromDp(25);
 			//box
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(12), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(12), 
 			Screen.width/2, Game.PixelFromDp(365) - (7 * heightOffset)), string.Empty);
 			
 			//points total row
 			int nPoints = Game.GetPlayerPointsAbove(currentPlayerShown);
 			
 			//text
-			GUI.Label(new Rect(xPos2, yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.pointsAboveText , styleTextTable);
+			GUI.Label(new Rect(xPos, yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.pointsAboveText , styleTextTable);
 			
 			//number of points total!
 			styleTextTable.alignment = TextAnchor.UpperCenter;
 			if(nPoints > 0) styleTextTable.normal.textColor = Color.red;
-			GUI.Label(new Rect(xPos2 + cubeWidth2 + Game.PixelFromDp(6), yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , styleTextTable);
+			GUI.Label(new Rect(xPos + cubeWidth + Game.PixelFromDp(6), yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , styleTextTable);
 			
 			styleTextTable.alignment = TextAnchor.UpperLeft;
 			styleTextTable.normal.textColor = Color.white;
 			
 			//bonus points row
-			yPos2 += heightOffset;
-			GUI.Label(new Rect(xPos2, yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), "Bonus:" , styleTextTable);
+			yPos += heightOffset;
+			GUI.Label(new Rect(xPos, yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), "Bonus:" , styleTextTable);
 			//num of points
 			styleTextTable.alignment = TextAnchor.UpperCenter;
 			if(nPoints >= 63)
 			{
 				styleTextTable.normal.textColor = Color.green;
-				GUI.Label(new Rect(xPos2 + cubeWidth2 + 12, yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), "35" , styleTextTable);
+				GUI.Label(new Rect(xPos + cubeWidth + 12, yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), "35" , styleTextTable);
 			}
 			else
 			{
-				GUI.Label(new Rect(xPos2 + cubeWidth2 + 12, yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), "0" , styleTextTable);
+				GUI.Label(new Rect(xPos + cubeWidth + 12, yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), "0" , styleTextTable);
 			}
 			styleTextTable.alignment = TextAnchor.UpperLeft;
 			styleTextTable.normal.textColor = Color.white;
 			
 			//down-table points
-			yPos2 = Game.PixelFromDp(125);
-			xPos2 = (Screen.width/2) + Game.PixelFromDp(25);
+			yPos = Game.PixelFromDp(125);
+			xPos = (Screen.width/2) + Game.PixelFromDp(25);
 			
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(25), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(25), 
 			Screen.width, Game.PixelFromDp(365)), string.Empty);
 			
 			//text and points
 			for(int i = 7; i < 14; i++)
 			{
 				styleTextTable.alignment = TextAnchor.MiddleLeft;
-				GUI.Label(new Rect(xPos2 , yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.GetPointName(i) , styleTextTable);
-				ShowEndPoints(currentPlayerShown, i, (int)(xPos2+cubeWidth2), (int)yPos2, styleTextTable);
+				GUI.Label(new Rect(xPos , yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.GetPointName(i) , styleTextTable);
+				ShowEndPoints(currentPlayerShown, i, (int)(xPos+cubeWidth), (int)yPos, styleTextTable);
 				styleTextTable.alignment = TextAnchor.UpperLeft;
 				
-				yPos2 += heightOffset;
+				yPos += heightOffset;
 			}
 			
 			//points total
-			yPos2 += Game.PixelFromDp(25);
+			yPos += Game.PixelFromDp(25);
 			//box
-			GUI.Box(new Rect(xPos2 - Game.PixelFromDp(25), yPos2 - Game.PixelFromDp(12), 
+			GUI.Box(new Rect(xPos - Game.PixelFromDp(25), yPos - Game.PixelFromDp(12), 
 			Screen.width, Game.PixelFromDp(365) - 8 * heightOffset), string.Empty);
 			
 			//points total row
 			nPoints = Game.GetPlayerPointsDown(currentPlayerShown);
 			
 			//text
-			GUI.Label(new Rect(xPos2, yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.pointsDownText , styleTextTable);
+			GUI.Label(new Rect(xPos, yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), Game.pointsDownText , styleTextTable);
 			
 			//number of points total!
 			styleTextTable.alignment = TextAnchor.UpperCenter;
 			if(nPoints > 0) styleTextTable.normal.textColor = Color.red;
-			GUI.Label(new Rect(xPos2 +cubeWidth2 + Game.PixelFromDp(6), yPos2, Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , styleTextTable);
+			GUI.Label(new Rect(xPos +cubeWidth + Game.PixelFromDp(6), yPos, Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , styleTextTable);
 			
 			styleTextTable.alignment = TextAnchor.UpperLeft;
 			styleTextTable.normal.textColor = Color.white;
 			
-			yPos2 += heightOffset;
+			yPos += heightOffset;
 		}
 		else if(!Game.classicMode) //show points on the go
 		{
@@ -660,9 +655,6 @@ public class Becher : MonoBehaviour
 	
 	public void ShowEndPoints(int player, int type, int xPos, int yPos, GUIStyle style)
 	{
-		float buttonWidth = Game.PixelFromDp(37);
-		float buttonHeight = Game.PixelFromDp(37);
-		
 		// Reads the player whose end table is currently being shown.
 		int nPoints = Game.GetPlayerPoints(currentPlayerShown, type);
 		if(nPoints > 0)
