@@ -18,7 +18,7 @@ public class Becher : MonoBehaviour
 	public AudioClip audioRollDices1;
 	public AudioClip audioRollDices2;
 	
-	//accelorometer
+	//accelerometer
 	public float accelerometerUpdateInterval= 1.0f /60.0f;
 	public float lowPassKernelWidthInSeconds= 1.0f;
 	public float shakeDetectionThreshold = 2.0f;
@@ -476,10 +476,8 @@ public class Becher : MonoBehaviour
 		//low numbers 1-6
 		if(0 < type && type < 7)
 		{
-			int tmp = Game.GetFaceCount(type);
 			// For example, three 4s in category 4 score 3 × 4 = 12.
-			tmp = tmp * type;
-			return tmp;
+			return Game.GetFaceCount(type) * type;
 		}
 		else if((type == 7 || type == 8)) //three or four of kind
 		{
@@ -559,11 +557,11 @@ public class Becher : MonoBehaviour
 		}
 		else if(type == 13) //chance
 		{
-			int tmp = 0;
+			int pointCount = 0;
 			
-			for(int i = 1; i <= 6; i++) tmp = tmp + (Game.GetFaceCount(i) * i);
+			for(int i = 1; i <= 6; i++) pointCount = pointCount + (Game.GetFaceCount(i) * i);
 			
-			return tmp;
+			return pointCount;
 		}
 		
 		return 0;
@@ -581,7 +579,7 @@ public class Becher : MonoBehaviour
 		{
 			style.alignment = TextAnchor.MiddleCenter;
 			
-			GUI.Label(new Rect(xPos + Game.PixelFromDp(6), yPos + Game.PixelFromDp(6), Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints+"" , style);
+			GUI.Label(new Rect(xPos + Game.PixelFromDp(6), yPos + Game.PixelFromDp(6), Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , style);
 		}
 		else if(nPoints == 0)
 		{
@@ -596,7 +594,7 @@ public class Becher : MonoBehaviour
 			GUI.backgroundColor = Color.grey;
 			if(nPoints > 0)
 			{
-				if(GUI.Button(new Rect(xPos, yPos, buttonWidth, buttonHeight), ""+nPoints+"", styleSetPoints ))
+				if(GUI.Button(new Rect(xPos, yPos, buttonWidth, buttonHeight), ""+nPoints, styleSetPoints ))
 				{			
 					// Must come before NextPlayer so the points go to the player who chose them.
 					Game.AddGamePoints(type, nPoints);
@@ -661,7 +659,7 @@ public class Becher : MonoBehaviour
 		{
 			style.alignment = TextAnchor.MiddleCenter;
 			
-			GUI.Label(new Rect(xPos + Game.PixelFromDp(6), yPos + Game.PixelFromDp(6), Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints+"" , style);
+			GUI.Label(new Rect(xPos + Game.PixelFromDp(6), yPos + Game.PixelFromDp(6), Game.PixelFromDp(25), Game.PixelFromDp(25)), "" + nPoints , style);
 		}
 		else
 		{		
